@@ -12,7 +12,6 @@ namespace vs.com.galretro.dds.util.wcf
     using vs.com.galretro.dds.util.wcf.config;
     using vs.com.galretro.dds.util.wcf.events;
     using vs.com.galretro.dds.util.wcf.itf;
-    using vs.com.galretro.dds.util.wcf.proxy;
     using vs.com.galretro.dds.util.wcf.util;
 
     /// <summary>
