@@ -28,7 +28,7 @@ namespace vs.com.galretro.dds.util.wcf
             : base(idcic, idcil)
         {
             WCFHelper.IDCIConfiguration = idcic;
-            Timer myGC = new Timer(new TimerCallback((obj) => { GC.Collect(); }), null, 0, 100);
+            m_myGC = new Timer(new TimerCallback((obj) => { GC.Collect(); }), null, 0, 100);
         }
 
         WCFEventEmitter m_wcfee = new WCFEventEmitter();
@@ -210,6 +210,7 @@ namespace vs.com.galretro.dds.util.wcf
                 return;
 
             IsTaskDisposing = true;
+            m_myGC.Dispose();
 
             if (m_sh != null)
             {
@@ -222,5 +223,6 @@ namespace vs.com.galretro.dds.util.wcf
         }
         private System.ServiceModel.ServiceHost m_sh;
         private string m_sServiceClass;
+        private Timer m_myGC;
     }
 }
