@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Threading.Tasks;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using vs.com.dalbero.gdsbg.easbu.dci.ped.helper;
@@ -186,6 +188,13 @@ namespace tests
                 Assert.Contains("successful to process the order.\n\tOrder No.: " + current.OrderNo, host.Output);
                 Assert.Contains("Order No.: " + expired.OrderNo + "\n\tReason:The order has expired", host.Output);
                 Assert.Equal(current.OrderDate, OrderManager.getInstance().GetOrder(current.OrderNo).OrderDate);
+                // orders that arrive at once, as concurrent service instances add them
+                var orders = Enumerable.Range(0, 100000).Select(i => new Order { OrderNo = Guid.NewGuid() }).ToArray();
+                OrderManager manager = OrderManager.getInstance();
+                Task.WaitAll(Enumerable.Range(0, 4).Select(t => Task.Factory.StartNew(() => {
+                    for (int i = t; i < orders.Length; i += 4) manager.Add(orders[i]);
+                }, TaskCreationOptions.LongRunning)).ToArray());
+                Assert.All(orders, order => Assert.Same(order, manager.GetOrder(order.OrderNo)));
             }
         }
     }

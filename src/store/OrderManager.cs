@@ -17,7 +17,7 @@ namespace vs.com.galretro.dds.util.wcf.store
         public void Add(Order order)
         {
             // 将参数加入到字典
-            s_dicgo.Add(order.OrderNo, order);
+            lock (s_dicgo) s_dicgo.Add(order.OrderNo, order);
         }
 
         /// <summary>
@@ -27,7 +27,7 @@ namespace vs.com.galretro.dds.util.wcf.store
         /// <returns>返回指定的 Order 对象</returns>
         public Order GetOrder(Guid orderNo)
         {
-            return s_dicgo[orderNo];
+            lock (s_dicgo) return s_dicgo[orderNo];
         }
 
         /// <summary>
