@@ -17,7 +17,7 @@ namespace vs.com.galretro.dds.util.wcf.store
         public void Add(Order order)
         {
             // 将参数加入到字典
-            lock (s_dicgo) s_dicgo.Add(order.OrderNo, order);
+            lock (s_dicgo) s_dicgo[order.OrderNo] = order;
         }
 
         /// <summary>
