@@ -52,6 +52,8 @@ namespace vs.com.galretro.dds.util.wcf
                 {
                     orderResponse.SubmitOrderResponse(order.OrderNo, exception);
                 }
+                // 关闭 factory 及其创建的 channel
+                factory.Close();
             }
         }
     }
