@@ -97,7 +97,7 @@ namespace vs.com.galretro.dds.util.wcf
                                         Console.WriteLine("WCF\\EntryPoint.ctor: component-id={0} 沒有實作接口 IWCFServiceObserver", sServiceOpenedObserverId);
                                         return -2;
                                     }
-                                    ico.onServiceOpened(EventArgs[0].ToString());
+                                    ico.onServiceOpened(Convert.ToString(EventArgs[0]));
                                 }
                                 catch (Spring.Objects.Factory.ObjectCreationException)
                                 {
@@ -148,10 +148,10 @@ namespace vs.com.galretro.dds.util.wcf
             m_sh.Opened += new EventHandler(
                 (object sender, EventArgs e) => {
                     var be = m_sh.Description.Behaviors.Find<System.ServiceModel.Description.ServiceMetadataBehavior>();
-                    Console.WriteLine("WCF\\EntryPoint.ctor\\Opened(): service [{0}] is opened:\n\tmeta-address = {1}", m_sServiceClass, be.HttpGetUrl);
+                    Console.WriteLine("WCF\\EntryPoint.ctor\\Opened(): service [{0}] is opened:\n\tmeta-address = {1}", m_sServiceClass, be?.HttpGetUrl);
 
                     if (m_wcfee != null)
-                        m_wcfee.emit("Opened", be.HttpGetUrl);
+                        m_wcfee.emit("Opened", be?.HttpGetUrl);
                 });
 
             Console.WriteLine("WCF\\EntryPoint.ctor: WCF module is initialized.");
