@@ -61,6 +61,7 @@ namespace vs.com.galretro.dds.util.wcf
                         MessageQueue newQueue = MessageQueue.Create(sPath, isTransactional);
                         
                         Console.WriteLine("WCF\\EntryPoint.ctor: queue is created: queue-path = {0}", newQueue.FormatName);
+                        newQueue.Dispose();
                     }
                     else
                     {
@@ -71,6 +72,7 @@ namespace vs.com.galretro.dds.util.wcf
                             MessageQueue.Delete(sPath);
                             MessageQueue newQueue = MessageQueue.Create(sPath, isTransactional);
                             Console.WriteLine("WCF\\EntryPoint.ctor: queue is renewed: queue-path = {0}", newQueue.FormatName);
+                            newQueue.Dispose();
                         }
                     }
                 }

@@ -7,7 +7,7 @@ namespace System.Messaging
     /// <summary>
     /// A message queue.
     /// </summary>
-    public class MessageQueue
+    public class MessageQueue : System.ComponentModel.Component
     {
         private static readonly string s_root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "msmq");
 
