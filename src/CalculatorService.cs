@@ -158,7 +158,7 @@ namespace vs.com.galretro.dds.util.wcf
         public CompletedAsyncResult(T data) { this.data = data; }
         public T Data { get { return data; } }
         #region IAsyncResult Members
-        public object AsyncState { get { return (object)data; } }
+        public object AsyncState { get { return data; } }
         public WaitHandle AsyncWaitHandle { get { throw new Exception("The method or operation is not implemented."); } }
         public bool CompletedSynchronously { get { return true; } }
         public bool IsCompleted { get { return true; } }
