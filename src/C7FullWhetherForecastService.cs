@@ -7,12 +7,10 @@ namespace vs.com.galretro.dds.util.wcf
     {
         public C7WindInfo GetWindInfo(string postalcode)
         {
-            C7WindInfo wifi = new C7WindInfo( 
+            return new C7WindInfo( 
                 WindDirection.Northeast , 
                 "12km/h"
                 );
-
-            return wifi;
         }
     }
 }

@@ -12,12 +12,10 @@ namespace vs.com.galretro.dds.util.wcf
     {
         public C7BasicWhetherInfo GetBasicWhetherInfo(string postalcode)
         {
-            C7BasicWhetherInfo bwi = new C7BasicWhetherInfo(
+            return new C7BasicWhetherInfo(
                 WhetherConditions.Rain ,
                 23
                 );
-
-            return bwi;
         }
 
 
